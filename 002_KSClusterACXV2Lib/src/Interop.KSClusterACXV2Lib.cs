@@ -1,0 +1,220 @@
+#pragma warning disable 1591
+
+namespace KSClusterACXV2Lib {
+    
+    
+    /// <summary>
+    /// FHidden keeps the sink helper out of type-library browsers. ClassInterfaceType.None means
+    /// only the event interface it implements is exposed to COM.
+    /// </summary>
+    [System.Runtime.InteropServices.TypeLibTypeAttribute(System.Runtime.InteropServices.TypeLibTypeFlags.FHidden)]
+    [System.Runtime.InteropServices.ClassInterfaceAttribute(System.Runtime.InteropServices.ClassInterfaceType.None)]
+    public sealed class _IKSClusterATLEvents_SinkHelper : _IKSClusterATLEvents {
+        /// <summary>
+        /// This holds the connection-point cookie returned when the sink is advised. Zero is the
+        /// value before any advise, and the same cookie is what unadvising needs.
+        /// </summary>
+        public int m_dwCookie;
+
+        /// <summary>
+        /// The constructor is internal, so only code in this assembly can create a sink. It starts
+        /// unadvised with a cookie of zero.
+        /// </summary>
+        internal _IKSClusterATLEvents_SinkHelper() {
+            this.m_dwCookie = 0;
+        }
+    }
+
+    /// <summary>
+    /// The Guid is the CLSID used to create the native object. It must match the registered class,
+    /// or creating a CompRegClass fails.
+    /// </summary>
+    [
+        System.Runtime.InteropServices.ComImportAttribute()
+    ]
+    [System.Runtime.InteropServices.ClassInterfaceAttribute(System.Runtime.InteropServices.ClassInterfaceType.None)]
+    [System.Runtime.InteropServices.GuidAttribute("A31080B4-4741-40F5-8D8C-CC96B2E71E29")]
+    [System.Runtime.InteropServices.TypeLibTypeAttribute(System.Runtime.InteropServices.TypeLibTypeFlags.FCanCreate)]
+    public class CompRegClass : IComponentRegistrar, CompReg {
+        
+        /// <summary>
+        /// CompRegClass declares its members with the same DispIds and order as
+        /// IComponentRegistrar. Any change to one must be made to both.
+        /// </summary>
+        [System.Runtime.InteropServices.DispIdAttribute(1)]
+        [System.Runtime.CompilerServices.MethodImplAttribute(System.Runtime.CompilerServices.MethodImplOptions.InternalCall)]
+        public virtual extern void Attach([System.Runtime.InteropServices.InAttribute()] [System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.BStr)] string bstrPath);
+        
+        [System.Runtime.InteropServices.DispIdAttribute(2)]
+        [System.Runtime.CompilerServices.MethodImplAttribute(System.Runtime.CompilerServices.MethodImplOptions.InternalCall)]
+        public virtual extern void RegisterAll();
+        
+        [System.Runtime.InteropServices.DispIdAttribute(3)]
+        [System.Runtime.CompilerServices.MethodImplAttribute(System.Runtime.CompilerServices.MethodImplOptions.InternalCall)]
+        public virtual extern void UnregisterAll();
+        
+        /// <summary>
+        /// Both out parameters come back as COM SAFEARRAYs surfaced as System.Array. Callers must
+        /// cast the elements themselves.
+        /// </summary>
+        [System.Runtime.InteropServices.DispIdAttribute(4)]
+        [System.Runtime.CompilerServices.MethodImplAttribute(System.Runtime.CompilerServices.MethodImplOptions.InternalCall)]
+        public virtual extern void GetComponents(out System.Array pbstrCLSIDs, out System.Array pbstrDescriptions);
+        
+        [System.Runtime.InteropServices.DispIdAttribute(5)]
+        [System.Runtime.CompilerServices.MethodImplAttribute(System.Runtime.CompilerServices.MethodImplOptions.InternalCall)]
+        public virtual extern void RegisterComponent([System.Runtime.InteropServices.InAttribute()] [System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.BStr)] string bstrCLSID);
+        
+        [System.Runtime.InteropServices.DispIdAttribute(6)]
+        [System.Runtime.CompilerServices.MethodImplAttribute(System.Runtime.CompilerServices.MethodImplOptions.InternalCall)]
+        public virtual extern void UnregisterComponent([System.Runtime.InteropServices.InAttribute()] [System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.BStr)] string bstrCLSID);
+    }
+
+    /// <summary>
+    /// This Guid is the interface ID passed to QueryInterface. Changing it makes the cast to this
+    /// interface fail at run time.
+    /// </summary>
+    [
+        System.Runtime.InteropServices.ComImportAttribute(),
+        System.Runtime.InteropServices.GuidAttribute("A817E7A2-43FA-11D0-9E44-00AA00B6770A")
+    ]
+    [System.Runtime.InteropServices.TypeLibTypeAttribute(System.Runtime.InteropServices.TypeLibTypeFlags.FDual | System.Runtime.InteropServices.TypeLibTypeFlags.FDispatchable)]
+    public interface IComponentRegistrar {
+        
+        [System.Runtime.InteropServices.DispIdAttribute(1)]
+        [System.Runtime.CompilerServices.MethodImplAttribute(System.Runtime.CompilerServices.MethodImplOptions.InternalCall)]
+        void Attach([System.Runtime.InteropServices.InAttribute()] [System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.BStr)] string bstrPath);
+        
+        [System.Runtime.InteropServices.DispIdAttribute(2)]
+        [System.Runtime.CompilerServices.MethodImplAttribute(System.Runtime.CompilerServices.MethodImplOptions.InternalCall)]
+        void RegisterAll();
+        
+        [System.Runtime.InteropServices.DispIdAttribute(3)]
+        [System.Runtime.CompilerServices.MethodImplAttribute(System.Runtime.CompilerServices.MethodImplOptions.InternalCall)]
+        void UnregisterAll();
+        
+        [System.Runtime.InteropServices.DispIdAttribute(4)]
+        [System.Runtime.CompilerServices.MethodImplAttribute(System.Runtime.CompilerServices.MethodImplOptions.InternalCall)]
+        void GetComponents(out System.Array pbstrCLSIDs, out System.Array pbstrDescriptions);
+        
+        [System.Runtime.InteropServices.DispIdAttribute(5)]
+        [System.Runtime.CompilerServices.MethodImplAttribute(System.Runtime.CompilerServices.MethodImplOptions.InternalCall)]
+        void RegisterComponent([System.Runtime.InteropServices.InAttribute()] [System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.BStr)] string bstrCLSID);
+        
+        [System.Runtime.InteropServices.DispIdAttribute(6)]
+        [System.Runtime.CompilerServices.MethodImplAttribute(System.Runtime.CompilerServices.MethodImplOptions.InternalCall)]
+        void UnregisterComponent([System.Runtime.InteropServices.InAttribute()] [System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.BStr)] string bstrCLSID);
+    }
+
+    /// <summary>
+    /// This IID must equal the one in the native type library, or casts to IKSClusterATL fail at
+    /// run time.
+    /// </summary>
+    [
+        System.Runtime.InteropServices.ComImportAttribute(),
+        System.Runtime.InteropServices.GuidAttribute("7DD2FDC0-116E-4CB6-9BA1-6E1CA1BFAA37")
+    ]
+    [System.Runtime.InteropServices.TypeLibTypeAttribute(System.Runtime.InteropServices.TypeLibTypeFlags.FDual | System.Runtime.InteropServices.TypeLibTypeFlags.FNonExtensible | System.Runtime.InteropServices.TypeLibTypeFlags.FDispatchable)]
+    public interface IKSClusterATL {
+        
+        /// <summary>
+        /// In a ComImport dual interface, the order of the members is the vtable order. Early-bound
+        /// calls go by slot, so reordering, inserting or removing a member sends calls to the wrong
+        /// native method.
+        /// </summary>
+        [System.Runtime.InteropServices.DispIdAttribute(1)]
+        [System.Runtime.CompilerServices.MethodImplAttribute(System.Runtime.CompilerServices.MethodImplOptions.InternalCall)]
+        void Init(
+            [System.Runtime.InteropServices.InAttribute()] int Row, 
+            [System.Runtime.InteropServices.InAttribute()] int Col, 
+            [System.Runtime.InteropServices.InAttribute()] int Option);
+        
+        /// <summary>
+        /// SetData takes a single 32-bit float per call. A double must be narrowed by the caller,
+        /// which can lose precision.
+        /// </summary>
+        [System.Runtime.InteropServices.DispIdAttribute(2)]
+        [System.Runtime.CompilerServices.MethodImplAttribute(System.Runtime.CompilerServices.MethodImplOptions.InternalCall)]
+        void SetData([System.Runtime.InteropServices.InAttribute()] float v);
+        
+        /// <summary>
+        /// The path is marshaled as a BSTR. A managed null is passed as a null BSTR rather than an
+        /// empty string.
+        /// </summary>
+        [System.Runtime.InteropServices.DispIdAttribute(3)]
+        [System.Runtime.CompilerServices.MethodImplAttribute(System.Runtime.CompilerServices.MethodImplOptions.InternalCall)]
+        void OpenOutputFile([System.Runtime.InteropServices.InAttribute()] [System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.BStr)] string path);
+        
+        [System.Runtime.InteropServices.DispIdAttribute(4)]
+        [System.Runtime.CompilerServices.MethodImplAttribute(System.Runtime.CompilerServices.MethodImplOptions.InternalCall)]
+        void Execute();
+        
+        [System.Runtime.InteropServices.DispIdAttribute(5)]
+        [System.Runtime.CompilerServices.MethodImplAttribute(System.Runtime.CompilerServices.MethodImplOptions.InternalCall)]
+        void MoveFirst();
+        
+        [System.Runtime.InteropServices.DispIdAttribute(6)]
+        [System.Runtime.CompilerServices.MethodImplAttribute(System.Runtime.CompilerServices.MethodImplOptions.InternalCall)]
+        void MoveNext();
+        
+        /// <summary>
+        /// Dispatch ID 9 follows 6 with no 7 or 8 between them. Late-bound callers look members up
+        /// by these IDs, so they must keep the values in the type library and must not be
+        /// renumbered to close the gap.
+        /// </summary>
+        [System.Runtime.InteropServices.DispIdAttribute(9)]
+        [System.Runtime.CompilerServices.MethodImplAttribute(System.Runtime.CompilerServices.MethodImplOptions.InternalCall)]
+        int Execute2();
+    }
+
+    /// <summary>
+    /// The source-interface list is a NUL-separated string ending in a double NUL. The name must be
+    /// the namespace-qualified interface name, or event hookup cannot resolve the interface.
+    /// </summary>
+    [
+        System.Runtime.InteropServices.ComImportAttribute(),
+        System.Runtime.InteropServices.ClassInterfaceAttribute(System.Runtime.InteropServices.ClassInterfaceType.None),
+        System.Runtime.InteropServices.ComSourceInterfacesAttribute("KSClusterACXV2Lib._IKSClusterATLEvents\0\0"),
+        System.Runtime.InteropServices.GuidAttribute("15DE098B-14FE-49FC-BE59-1F12C8099190"),
+        System.Runtime.InteropServices.TypeLibTypeAttribute(System.Runtime.InteropServices.TypeLibTypeFlags.FCanCreate)
+    ]
+    public class KSClusterATLClass : IKSClusterATL, KSClusterATL, _IKSClusterATLEvents_Event {
+        
+        /// <summary>
+        /// These extern members with InternalCall have no managed body. The runtime forwards each
+        /// call to the COM object, so signatures, DispIds and order must mirror IKSClusterATL
+        /// exactly.
+        /// </summary>
+        [System.Runtime.InteropServices.DispIdAttribute(1)]
+        [System.Runtime.CompilerServices.MethodImplAttribute(System.Runtime.CompilerServices.MethodImplOptions.InternalCall)]
+        public virtual extern void Init(
+            [System.Runtime.InteropServices.InAttribute()] int Row, 
+            [System.Runtime.InteropServices.InAttribute()] int Col, 
+            [System.Runtime.InteropServices.InAttribute()] int Option);
+        
+        [System.Runtime.InteropServices.DispIdAttribute(2)]
+        [System.Runtime.CompilerServices.MethodImplAttribute(System.Runtime.CompilerServices.MethodImplOptions.InternalCall)]
+        public virtual extern void SetData([System.Runtime.InteropServices.InAttribute()] float v);
+        
+        [System.Runtime.InteropServices.DispIdAttribute(3)]
+        [System.Runtime.CompilerServices.MethodImplAttribute(System.Runtime.CompilerServices.MethodImplOptions.InternalCall)]
+        public virtual extern void OpenOutputFile([System.Runtime.InteropServices.InAttribute()] [System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.BStr)] string path);
+        
+        [System.Runtime.InteropServices.DispIdAttribute(4)]
+        [System.Runtime.CompilerServices.MethodImplAttribute(System.Runtime.CompilerServices.MethodImplOptions.InternalCall)]
+        public virtual extern void Execute();
+        
+        [System.Runtime.InteropServices.DispIdAttribute(5)]
+        [System.Runtime.CompilerServices.MethodImplAttribute(System.Runtime.CompilerServices.MethodImplOptions.InternalCall)]
+        public virtual extern void MoveFirst();
+        
+        [System.Runtime.InteropServices.DispIdAttribute(6)]
+        [System.Runtime.CompilerServices.MethodImplAttribute(System.Runtime.CompilerServices.MethodImplOptions.InternalCall)]
+        public virtual extern void MoveNext();
+        
+        [System.Runtime.InteropServices.DispIdAttribute(9)]
+        [System.Runtime.CompilerServices.MethodImplAttribute(System.Runtime.CompilerServices.MethodImplOptions.InternalCall)]
+        public virtual extern int Execute2();
+    }
+}
+#pragma warning restore 1591
