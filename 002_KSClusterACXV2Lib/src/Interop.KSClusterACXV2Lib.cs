@@ -3,6 +3,66 @@
 namespace KSClusterACXV2Lib {
     
     
+    sealed internal partial class _IKSClusterATLEvents_EventProvider : _IKSClusterATLEvents_Event, System.IDisposable
+    {
+
+        System.Runtime.InteropServices.ComTypes.IConnectionPointContainer m_ConnectionPointContainer;
+
+
+
+        System.Collections.ArrayList m_aEventSinkHelpers;
+
+
+
+        System.Runtime.InteropServices.ComTypes.IConnectionPoint m_ConnectionPoint;
+
+        void Init()
+        {
+            System.Runtime.InteropServices.ComTypes.IConnectionPoint pCP = null;
+            System.Guid tmp = new System.Guid(new byte[16] { 131, 171, 216, 136, 29, 189, 45, 74, 140, 113, 167, 231, 113, 70, 8, 38 });
+            // A failing HRESULT, such as no matching event interface, is thrown as an exception.
+            m_ConnectionPointContainer.FindConnectionPoint(ref tmp, out pCP);
+            m_ConnectionPoint = (System.Runtime.InteropServices.ComTypes.IConnectionPoint)pCP;
+            m_aEventSinkHelpers = new System.Collections.ArrayList();
+        }
+
+        public _IKSClusterATLEvents_EventProvider(object pCPC)
+        {
+            // Only the container is stored; the connection point and listener list stay null until
+            // Init runs.
+            m_ConnectionPointContainer = (System.Runtime.InteropServices.ComTypes.IConnectionPointContainer)pCPC;
+        }
+        public void Dispose()
+        {
+            this.Finalize();
+            // Cleanup already ran, so the finalizer must not repeat it.
+            System.GC.SuppressFinalize(this);
+        }
+
+        public void Finalize()
+        {
+            // Unadvises every sink still connected and releases the connection point.
+            System.Threading.Monitor.Enter(this);
+            try
+            {
+                if (m_ConnectionPoint != null)
+                {
+                    foreach (_IKSClusterATLEvents_SinkHelper sink in m_aEventSinkHelpers)
+                    {
+                        m_ConnectionPoint.Unadvise(sink.m_dwCookie);
+                    }
+                    m_aEventSinkHelpers.Clear();
+                    System.Runtime.InteropServices.Marshal.ReleaseComObject(m_ConnectionPoint);
+                    m_ConnectionPoint = null;
+                }
+            }
+            finally
+            {
+                System.Threading.Monitor.Exit(this);
+            }
+        }
+    }
+
     /// <summary>
     /// FHidden keeps the sink helper out of type-library browsers. ClassInterfaceType.None means
     /// only the event interface it implements is exposed to COM.
@@ -158,6 +218,25 @@ namespace KSClusterACXV2Lib {
         void MoveNext();
         
         /// <summary>
+        /// 0 while a result record is current, 1 after the last one.
+        /// </summary>
+        [System.Runtime.InteropServices.DispIdAttribute(7)]
+        int EOF {
+            [System.Runtime.CompilerServices.MethodImplAttribute(System.Runtime.CompilerServices.MethodImplOptions.InternalCall)]
+            get;
+        }
+        
+        /// <summary>
+        /// The current result record, "number, KOB1, KOB2".
+        /// </summary>
+        [System.Runtime.InteropServices.DispIdAttribute(8)]
+        string GetRecord {
+            [System.Runtime.CompilerServices.MethodImplAttribute(System.Runtime.CompilerServices.MethodImplOptions.InternalCall)]
+            [return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.BStr)]
+            get;
+        }
+        
+        /// <summary>
         /// Dispatch ID 9 follows 6 with no 7 or 8 between them. Late-bound callers look members up
         /// by these IDs, so they must keep the values in the type library and must not be
         /// renumbered to close the gap.
@@ -212,9 +291,59 @@ namespace KSClusterACXV2Lib {
         [System.Runtime.CompilerServices.MethodImplAttribute(System.Runtime.CompilerServices.MethodImplOptions.InternalCall)]
         public virtual extern void MoveNext();
         
+        [System.Runtime.InteropServices.DispIdAttribute(7)]
+        public virtual extern int EOF {
+            [System.Runtime.CompilerServices.MethodImplAttribute(System.Runtime.CompilerServices.MethodImplOptions.InternalCall)]
+            get;
+        }
+        
+        [System.Runtime.InteropServices.DispIdAttribute(8)]
+        public virtual extern string GetRecord {
+            [System.Runtime.CompilerServices.MethodImplAttribute(System.Runtime.CompilerServices.MethodImplOptions.InternalCall)]
+            [return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.BStr)]
+            get;
+        }
+        
         [System.Runtime.InteropServices.DispIdAttribute(9)]
         [System.Runtime.CompilerServices.MethodImplAttribute(System.Runtime.CompilerServices.MethodImplOptions.InternalCall)]
         public virtual extern int Execute2();
+    }
+
+    /// <summary>
+    /// The coclass interface: "new KSClusterATL()" creates a KSClusterATLClass.
+    /// </summary>
+    [
+        System.Runtime.InteropServices.ComImportAttribute(),
+        System.Runtime.InteropServices.GuidAttribute("7DD2FDC0-116E-4CB6-9BA1-6E1CA1BFAA37"),
+        System.Runtime.InteropServices.CoClassAttribute(typeof(KSClusterATLClass))
+    ]
+    public interface KSClusterATL : IKSClusterATL, _IKSClusterATLEvents_Event {
+    }
+
+    [
+        System.Runtime.InteropServices.ComImportAttribute(),
+        System.Runtime.InteropServices.GuidAttribute("A817E7A2-43FA-11D0-9E44-00AA00B6770A"),
+        System.Runtime.InteropServices.CoClassAttribute(typeof(CompRegClass))
+    ]
+    public interface CompReg : IComponentRegistrar {
+    }
+
+    /// <summary>
+    /// The source interface of KSClusterATL. The engine raises no event, so it declares none.
+    /// </summary>
+    [
+        System.Runtime.InteropServices.ComImportAttribute(),
+        System.Runtime.InteropServices.GuidAttribute("88D8AB83-BD1D-4A2D-8C71-A7E771460826"),
+        System.Runtime.InteropServices.InterfaceTypeAttribute(System.Runtime.InteropServices.ComInterfaceType.InterfaceIsIDispatch)
+    ]
+    [System.Runtime.InteropServices.TypeLibTypeAttribute(System.Runtime.InteropServices.TypeLibTypeFlags.FDispatchable)]
+    public interface _IKSClusterATLEvents {
+    }
+
+    [System.Runtime.InteropServices.ComEventInterfaceAttribute(typeof(_IKSClusterATLEvents), typeof(_IKSClusterATLEvents_EventProvider))]
+    [System.Runtime.InteropServices.TypeLibTypeAttribute(System.Runtime.InteropServices.TypeLibTypeFlags.FHidden)]
+    [System.Runtime.InteropServices.ComVisibleAttribute(false)]
+    public interface _IKSClusterATLEvents_Event {
     }
 }
 #pragma warning restore 1591
