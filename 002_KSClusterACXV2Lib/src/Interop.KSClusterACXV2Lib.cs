@@ -237,9 +237,9 @@ namespace KSClusterACXV2Lib {
         }
         
         /// <summary>
-        /// Dispatch ID 9 follows 6 with no 7 or 8 between them. Late-bound callers look members up
+        /// Dispatch ID 9 follows EOF (7) and GetRecord (8). Late-bound callers look members up
         /// by these IDs, so they must keep the values in the type library and must not be
-        /// renumbered to close the gap.
+        /// renumbered.
         /// </summary>
         [System.Runtime.InteropServices.DispIdAttribute(9)]
         [System.Runtime.CompilerServices.MethodImplAttribute(System.Runtime.CompilerServices.MethodImplOptions.InternalCall)]
@@ -251,7 +251,6 @@ namespace KSClusterACXV2Lib {
     /// the namespace-qualified interface name, or event hookup cannot resolve the interface.
     /// </summary>
     [
-        System.Runtime.InteropServices.ComImportAttribute(),
         System.Runtime.InteropServices.ClassInterfaceAttribute(System.Runtime.InteropServices.ClassInterfaceType.None),
         System.Runtime.InteropServices.ComSourceInterfacesAttribute("KSClusterACXV2Lib._IKSClusterATLEvents\0\0"),
         System.Runtime.InteropServices.GuidAttribute("15DE098B-14FE-49FC-BE59-1F12C8099190"),
@@ -259,54 +258,157 @@ namespace KSClusterACXV2Lib {
     ]
     public class KSClusterATLClass : IKSClusterATL, KSClusterATL, _IKSClusterATLEvents_Event {
         
+        private int row;
+        private int col;
+        private int option;
+        private string outputPath;
+        private readonly System.Collections.Generic.List<double> data = new System.Collections.Generic.List<double>();
+        private readonly System.Collections.Generic.List<string> records = new System.Collections.Generic.List<string>();
+        private int current;
+        
         /// <summary>
-        /// These extern members with InternalCall have no managed body. The runtime forwards each
-        /// call to the COM object, so signatures, DispIds and order must mirror IKSClusterATL
-        /// exactly.
+        /// The engine itself: Execute2 runs the KS cluster analysis on the values set since Init,
+        /// and MoveFirst, MoveNext, EOF and GetRecord walk its records. DispIds and order mirror
+        /// IKSClusterATL.
         /// </summary>
         [System.Runtime.InteropServices.DispIdAttribute(1)]
-        [System.Runtime.CompilerServices.MethodImplAttribute(System.Runtime.CompilerServices.MethodImplOptions.InternalCall)]
-        public virtual extern void Init(
+        public virtual void Init(
             [System.Runtime.InteropServices.InAttribute()] int Row, 
             [System.Runtime.InteropServices.InAttribute()] int Col, 
-            [System.Runtime.InteropServices.InAttribute()] int Option);
+            [System.Runtime.InteropServices.InAttribute()] int Option) {
+            row = Row;
+            col = Col;
+            option = Option;
+            data.Clear();
+            records.Clear();
+            current = 0;
+        }
         
         [System.Runtime.InteropServices.DispIdAttribute(2)]
-        [System.Runtime.CompilerServices.MethodImplAttribute(System.Runtime.CompilerServices.MethodImplOptions.InternalCall)]
-        public virtual extern void SetData([System.Runtime.InteropServices.InAttribute()] float v);
+        public virtual void SetData([System.Runtime.InteropServices.InAttribute()] float v) {
+            data.Add(v);
+        }
         
         [System.Runtime.InteropServices.DispIdAttribute(3)]
-        [System.Runtime.CompilerServices.MethodImplAttribute(System.Runtime.CompilerServices.MethodImplOptions.InternalCall)]
-        public virtual extern void OpenOutputFile([System.Runtime.InteropServices.InAttribute()] [System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.BStr)] string path);
+        public virtual void OpenOutputFile([System.Runtime.InteropServices.InAttribute()] [System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.BStr)] string path) {
+            outputPath = path;
+        }
         
         [System.Runtime.InteropServices.DispIdAttribute(4)]
-        [System.Runtime.CompilerServices.MethodImplAttribute(System.Runtime.CompilerServices.MethodImplOptions.InternalCall)]
-        public virtual extern void Execute();
+        public virtual void Execute() {
+            Execute2();
+        }
         
         [System.Runtime.InteropServices.DispIdAttribute(5)]
-        [System.Runtime.CompilerServices.MethodImplAttribute(System.Runtime.CompilerServices.MethodImplOptions.InternalCall)]
-        public virtual extern void MoveFirst();
+        public virtual void MoveFirst() {
+            current = 0;
+        }
         
         [System.Runtime.InteropServices.DispIdAttribute(6)]
-        [System.Runtime.CompilerServices.MethodImplAttribute(System.Runtime.CompilerServices.MethodImplOptions.InternalCall)]
-        public virtual extern void MoveNext();
+        public virtual void MoveNext() {
+            current++;
+        }
         
         [System.Runtime.InteropServices.DispIdAttribute(7)]
-        public virtual extern int EOF {
-            [System.Runtime.CompilerServices.MethodImplAttribute(System.Runtime.CompilerServices.MethodImplOptions.InternalCall)]
-            get;
+        public virtual int EOF {
+            get { return current < records.Count ? 0 : 1; }
         }
         
         [System.Runtime.InteropServices.DispIdAttribute(8)]
-        public virtual extern string GetRecord {
-            [System.Runtime.CompilerServices.MethodImplAttribute(System.Runtime.CompilerServices.MethodImplOptions.InternalCall)]
-            [return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.BStr)]
-            get;
+        public virtual string GetRecord {
+            get { return records[current]; }
         }
         
+        /// <summary>
+        /// Ward's hierarchical clustering of the records, cut twice where the merge cost jumps most:
+        /// KOB2 at the largest jump, KOB1 at the largest jump among the finer cuts. Returns the
+        /// number of KOB2 clusters, or -1 without records when there is nothing to cluster.
+        /// </summary>
         [System.Runtime.InteropServices.DispIdAttribute(9)]
-        [System.Runtime.CompilerServices.MethodImplAttribute(System.Runtime.CompilerServices.MethodImplOptions.InternalCall)]
-        public virtual extern int Execute2();
+        public virtual int Execute2() {
+            records.Clear();
+            current = 0;
+            if (row < 2 || col < 1 || data.Count != row * col) return -1;
+            double[][] points = new double[row][];
+            for (int i = 0; i < row; i++) points[i] = data.GetRange(i * col, col).ToArray();
+            if (System.Array.TrueForAll(points, p => System.Linq.Enumerable.SequenceEqual(p, points[0]))) return -1;
+            if (option != 0) Standardise(points);
+
+            // cost[a, b]: the rise of the within-cluster sum of squares when clusters a and b merge.
+            // A cluster is kept at the index of its first record.
+            double[,] cost = new double[row, row];
+            for (int a = 0; a < row; a++)
+                for (int b = 0; b < row; b++)
+                    for (int j = 0; j < col; j++) cost[a, b] += (points[a][j] - points[b][j]) * (points[a][j] - points[b][j]) / 2;
+            int[] size = new int[row];
+            for (int i = 0; i < row; i++) size[i] = 1;
+            double[] h = new double[row];
+            int[][] merges = new int[row][];
+            for (int step = 1; step < row; step++) {
+                int first = -1, second = -1;
+                for (int a = 0; a < row; a++)
+                    for (int b = a + 1; b < row && size[a] > 0; b++)
+                        if (size[b] > 0 && (first < 0 || cost[a, b] < cost[first, second])) { first = a; second = b; }
+                h[step] = cost[first, second];
+                merges[step] = new[] { first, second };
+                for (int k = 0; k < row; k++) {
+                    if (size[k] == 0 || k == first || k == second) continue;
+                    cost[k, first] = cost[first, k] = ((size[first] + size[k]) * cost[k, first] + (size[second] + size[k]) * cost[k, second]
+                        - size[k] * h[step]) / (size[first] + size[second] + size[k]);
+                }
+                size[first] += size[second];
+                size[second] = 0;
+            }
+
+            int k2 = LargestGap(h, 2, row);
+            int k1 = k2 == row ? row : LargestGap(h, k2 + 1, row);
+            int[] kob1 = Cut(merges, row - k1);
+            int[] kob2 = Cut(merges, row - k2);
+            for (int i = 0; i < row; i++) records.Add((i + 1) + ", " + kob1[i] + ", " + kob2[i]);
+            if (outputPath != null)
+                System.IO.File.WriteAllLines(outputPath, System.Linq.Enumerable.Concat(new[] {
+                    "Records: " + row, "Variables: " + col, "Option: " + option, "KOB1: " + k1, "KOB2: " + k2 }, records));
+            return k2;
+        }
+
+        /// <summary>
+        /// Each variable to mean 0 and standard deviation 1; a variable with no spread becomes 0.
+        /// </summary>
+        private static void Standardise(double[][] points) {
+            for (int j = 0; j < points[0].Length; j++) {
+                double mean = 0, variance = 0;
+                foreach (double[] p in points) mean += p[j] / points.Length;
+                foreach (double[] p in points) variance += (p[j] - mean) * (p[j] - mean) / points.Length;
+                foreach (double[] p in points) p[j] = variance == 0 ? 0 : (p[j] - mean) / System.Math.Sqrt(variance);
+            }
+        }
+
+        /// <summary>
+        /// The k in from..to whose cut leaves the largest gap h[n-k+1] - h[n-k]; ties take the smaller k.
+        /// </summary>
+        private static int LargestGap(double[] h, int from, int to) {
+            int n = h.Length, best = from;
+            for (int k = from + 1; k <= to; k++)
+                if (h[n - k + 1] - h[n - k] > h[n - best + 1] - h[n - best]) best = k;
+            return best;
+        }
+
+        /// <summary>
+        /// The cluster of each record after the first steps merges, numbered 1, 2, ... in the order of
+        /// their first record.
+        /// </summary>
+        private static int[] Cut(int[][] merges, int steps) {
+            int n = merges.Length;
+            int[] cluster = new int[n];
+            for (int i = 0; i < n; i++) cluster[i] = i;
+            for (int step = 1; step <= steps; step++)
+                for (int i = 0; i < n; i++)
+                    if (cluster[i] == merges[step][1]) cluster[i] = merges[step][0];
+            int[] number = new int[n];
+            int count = 0;
+            for (int i = 0; i < n; i++) number[i] = number[cluster[i]] > 0 ? number[cluster[i]] : ++count;
+            return number;
+        }
     }
 
     /// <summary>
