@@ -347,8 +347,8 @@ namespace KSClusterACXV2Lib {
             for (int step = 1; step < row; step++) {
                 int first = -1, second = -1;
                 for (int a = 0; a < row; a++)
-                    for (int b = a + 1; b < row && size[a] > 0; b++)
-                        if (size[b] > 0 && (first < 0 || cost[a, b] < cost[first, second])) { first = a; second = b; }
+                    for (int b = a + 1; b < row; b++)
+                        if (size[a] > 0 && size[b] > 0 && (first < 0 || cost[a, b] < cost[first, second])) { first = a; second = b; }
                 h[step] = cost[first, second];
                 merges[step] = new[] { first, second };
                 for (int k = 0; k < row; k++) {
