@@ -398,6 +398,7 @@ namespace KSCluster_ArcMap
 
             IFeatureCursor pFC = null;
             IFeatureLayer pFLayer = GetFeatureLayer(pvLayerName, pvMap);
+            if (pFLayer == null) return;
             IFeatureClass pFeatureClass = pFLayer.FeatureClass;
             IFeatureSelection pFeatureSelection = (IFeatureSelection)pFLayer;
             ISelectionSet pSelectionSet = pFeatureSelection.SelectionSet;
@@ -434,9 +435,13 @@ namespace KSCluster_ArcMap
                 foreach (string strFieldName in lbxFieldNames.SelectedItems)
                 {
                     intField1 = pFeatureClass.FindField(strFieldName);
-                    // A null attribute becomes an empty string, which float.Parse rejects with a
-                    // FormatException. Parsing also follows the current culture.
-                    fValue = float.Parse(pFeature.get_Value(intField1).ToString());
+                    // A null attribute becomes an empty string, which stops the run before any field
+                    // is added or edited. Parsing follows the current culture.
+                    if (!float.TryParse(pFeature.get_Value(intField1).ToString(), out fValue))
+                    {
+                        System.Windows.Forms.MessageBox.Show(strFieldName + " に数値でない値があります。", "エラー", System.Windows.Forms.MessageBoxButtons.OK);
+                        return;
+                    }
                     pACX.SetData(fValue);
                 }
                 pFeature = pFC.NextFeature();
@@ -456,8 +461,9 @@ namespace KSCluster_ArcMap
             string strKOB2 = "KOB2_"+ (intFields + 2).ToString();
 
             // Non-nullable with default -1, the same "unassigned" value written in the reset pass.
-            AddField(strKOB1, esriFieldType.esriFieldTypeInteger, false, 5, 0, 0, -1, pFeatureClass);
-            AddField(strKOB2, esriFieldType.esriFieldTypeInteger, false, 5, 0, 0, -1, pFeatureClass);
+            // AddField has shown the failure; the run stops before any feature is edited.
+            if (!AddField(strKOB1, esriFieldType.esriFieldTypeInteger, false, 5, 0, 0, -1, pFeatureClass)) return;
+            if (!AddField(strKOB2, esriFieldType.esriFieldTypeInteger, false, 5, 0, 0, -1, pFeatureClass)) return;
 
             // Editing without undo/redo; StopEditing(true) below saves the edits.
             pWorkspaceEdit.StartEditing(false);

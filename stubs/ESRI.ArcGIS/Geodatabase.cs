@@ -138,8 +138,11 @@ namespace ESRI.ArcGIS.Geodatabase
             return Search(filter, recycling);
         }
 
+        /// <summary>Like a geodatabase, refuses a name that the class has already.</summary>
         public void AddField(IField field)
         {
+            if (FindField(field.Name) >= 0)
+                throw new System.ArgumentException("The field " + field.Name + " exists already.");
             fields.Add(field);
             rows.ForEach(row => row.Add(((FieldClass)field).DefaultValue));
         }

@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Windows.Forms;
@@ -28,15 +29,21 @@ namespace KSCluster.Tests
             return form;
         }
 
-        /// <summary>Opens the dialog on the layer, picks X and Y and presses 実行.</summary>
-        private static void Run(FeatureLayer layer, bool useIndexValues)
+        /// <summary>Picks X and Y and presses 実行.</summary>
+        private static void Press(frmKSCluster form, bool useIndexValues)
         {
-            frmKSCluster form = Show(layer);
             ((CheckBox)form.Controls["chkIndex"]).Checked = useIndexValues;
             ListBox fields = (ListBox)form.Controls["lbxFieldNames"];
             fields.SetSelected(fields.Items.IndexOf("X"), true);
             fields.SetSelected(fields.Items.IndexOf("Y"), true);
             ((Button)form.Controls["btnOK"]).PerformClick();
+        }
+
+        /// <summary>Opens the dialog on the layer, picks X and Y and presses 実行.</summary>
+        private static void Run(FeatureLayer layer, bool useIndexValues)
+        {
+            frmKSCluster form = Show(layer);
+            Press(form, useIndexValues);
             Assert.True(form.IsDisposed);
         }
 
@@ -81,6 +88,40 @@ namespace KSCluster.Tests
             Run(layer, false);
             Assert.Equal(new object[] { -1, 1, 2, 3 }, Column(layer, "KOB1_5"));
             Assert.Equal(new object[] { -1, 1, 2, 3 }, Column(layer, "KOB2_6"));
+        }
+
+        [Fact]
+        public void ANullValueOrAFieldNameTakenStopsTheRunWithAWarningAndNoChange()
+        {
+            esriFieldType[] types = { esriFieldType.esriFieldTypeDouble, esriFieldType.esriFieldTypeInteger, esriFieldType.esriFieldTypeInteger };
+            FeatureLayer withNull = DialogTests.Layer("Points", new[] { "X", "Y" }, types,
+                new object[] { 0.0, 0 }, new object[] { DBNull.Value, 5 }, new object[] { 60.0, 0 });
+            FeatureLayer nameTaken = DialogTests.Layer("Points", new[] { "X", "Y", "KOB1_5" }, types,
+                new object[] { 0.0, 0, 7 }, new object[] { 40.0, 5, 7 }, new object[] { 60.0, 0, 7 });
+            foreach (FeatureLayer layer in new[] { withNull, nameTaken })
+            {
+                int fieldCount = layer.FeatureClass.Fields.FieldCount;
+                frmKSCluster form = Show(layer);
+                string warning = null;
+                using (Timer timer = new Timer { Interval = 100 })
+                {
+                    timer.Tick += (sender, e) =>
+                    {
+                        foreach (Form box in Application.OpenForms.Cast<Form>().Where(open => !(open is frmKSCluster)).ToList())
+                        {
+                            warning = box.Text;
+                            box.Close();
+                        }
+                    };
+                    timer.Start();
+                    Press(form, false);
+                }
+                Assert.NotNull(warning);
+                Assert.False(form.IsDisposed);
+                Assert.Equal(fieldCount, layer.FeatureClass.Fields.FieldCount);
+                Assert.Null(layer.Renderer);
+                form.Close();
+            }
         }
 
         [Fact]
