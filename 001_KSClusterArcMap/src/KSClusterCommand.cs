@@ -116,6 +116,7 @@ namespace KSCluster_ArcMap
 			// added while it is open are not listed.
 			frmKSCluster frmKSCluster = new frmKSCluster(m_application);
 			frmKSCluster.ShowDialog();
+			frmKSCluster.Dispose();
 		}
 		#endregion
 	}
