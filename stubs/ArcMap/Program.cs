@@ -32,7 +32,7 @@ namespace ArcMap
                     layer.SelectionSet.Add(int.Parse(oid));
             }
 
-            Assembly addIn = Assembly.Load("KSClusterArcMap");
+            Assembly addIn = Assembly.Load("KSCluster_ArcMap");
             CallEach<ComRegisterFunctionAttribute>(addIn);
             MxApplication application = new MxApplication(map);
             foreach (string key in MxCommandBars.Keys.ToList())
