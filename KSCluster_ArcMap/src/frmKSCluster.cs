@@ -532,7 +532,7 @@ namespace KSCluster_ArcMap
             pSimpleFillSymbol1.Style = esriSimpleFillStyle.esriSFSSolid;
             pSimpleFillSymbol1.Outline.Width = 0.4;
             pUniqueValueRenderer.FieldCount = 1;
-            pUniqueValueRenderer.set_Field(0, "KOB2_" + (intFields + 2).ToString());
+            pUniqueValueRenderer.set_Field(0, strKOB2);
             pUniqueValueRenderer.DefaultSymbol = (ISymbol)pSimpleFillSymbol1;
             // Features whose KOB2_ value is not listed, such as -1 outside the analysed selection,
             // draw with this default symbol.
@@ -572,7 +572,7 @@ namespace KSCluster_ArcMap
                     ISimpleFillSymbol pSimpleFillSymbol2 = new SimpleFillSymbolClass();
                     pSimpleFillSymbol2.Style = esriSimpleFillStyle.esriSFSSolid;
                     pSimpleFillSymbol2.Outline.Width = 0.4;
-                    pUniqueValueRenderer.AddValue(objID, "KOB2_" + (intFields + 2).ToString(), (ISymbol)pSimpleFillSymbol2);
+                    pUniqueValueRenderer.AddValue(objID, strKOB2, (ISymbol)pSimpleFillSymbol2);
                     pUniqueValueRenderer.set_Label(objID, objID);
                     pUniqueValueRenderer.set_Symbol(objID, (ISymbol)pSimpleFillSymbol2);
                 }
@@ -601,7 +601,7 @@ namespace KSCluster_ArcMap
             pUniqueValueRenderer.ColorScheme = "Custom";
             pUniqueValueRenderer.set_FieldType(0, true);
             pGeoFLayer.Renderer = (IFeatureRenderer)pUniqueValueRenderer;
-            pGeoFLayer.DisplayField = "KOB2_" + (intFields + 2).ToString();
+            pGeoFLayer.DisplayField = strKOB2;
             IRendererPropertyPage pvPage = new UniqueValuePropertyPageClass();
             // Makes the layer properties dialog open this renderer on the unique-values page.
             pGeoFLayer.RendererPropertyPageClassID = pvPage.ClassID;
