@@ -396,7 +396,7 @@ namespace KSCluster_ArcMap
             int intObjCount;
             string objID;
 
-            IFeatureCursor pFC = null;
+            IFeatureCursor pFeatureCursor = null;
             IFeatureLayer pFLayer = GetFeatureLayer(pvLayerName, pvMap);
             if (pFLayer == null) return;
             IFeatureClass pFeatureClass = pFLayer.FeatureClass;
@@ -410,14 +410,14 @@ namespace KSCluster_ArcMap
             // selected features are.
             if (pSelectionSet.Count == 0)
             {
-                pFC = pFeatureClass.Search(null, false);
+                pFeatureCursor = pFeatureClass.Search(null, false);
                 intCount = pFeatureClass.FeatureCount(null);
             }
             else
             {
                 pSelectionSet.Search(null, false, out pICursor);
                 intCount = pSelectionSet.Count;
-                pFC = (IFeatureCursor)pICursor;
+                pFeatureCursor = (IFeatureCursor)pICursor;
             }
 
             intObjCount = lbxFieldNames.SelectedItems.Count;
@@ -426,7 +426,7 @@ namespace KSCluster_ArcMap
             pACX.Init(intCount, intObjCount, pvChecked ? 0 : 1);
             if (pvOutputFilePath != null) pACX.OpenOutputFile(pvOutputFilePath);
 
-            IFeature pFeature = pFC.NextFeature();
+            IFeature pFeature = pFeatureCursor.NextFeature();
             while (pFeature != null)
             {
                 // Values go in record-major order: per feature, one value per selected field in
@@ -444,7 +444,7 @@ namespace KSCluster_ArcMap
                     }
                     pACX.SetData(fValue);
                 }
-                pFeature = pFC.NextFeature();
+                pFeature = pFeatureCursor.NextFeature();
             }
 
             // A negative result ends here, before any field is added or edited.
@@ -467,8 +467,8 @@ namespace KSCluster_ArcMap
 
             // Editing without undo/redo; StopEditing(true) below saves the edits.
             pWorkspaceEdit.StartEditing(false);
-            pFC = pFeatureClass.Update(null, false);
-            pFeature = pFC.NextFeature();
+            pFeatureCursor = pFeatureClass.Update(null, false);
+            pFeature = pFeatureCursor.NextFeature();
             pACX.MoveFirst();
             // Resets every feature of the class, not only the selection, so unanalysed features
             // keep -1.
@@ -476,24 +476,24 @@ namespace KSCluster_ArcMap
             {
                 pFeature.set_Value(intFields, -1);
                 pFeature.set_Value(intFields + 1, -1);
-                pFC.UpdateFeature(pFeature);
-                pFeature = pFC.NextFeature();
+                pFeatureCursor.UpdateFeature(pFeature);
+                pFeature = pFeatureCursor.NextFeature();
             }
 
             // Must walk the same set in the same order as the read cursor, because the n-th record
             // is paired with the n-th feature.
             if (pSelectionSet.Count == 0)
             {
-                pFC = pFeatureClass.Update(null, false);
+                pFeatureCursor = pFeatureClass.Update(null, false);
                 intCount = pFeatureClass.FeatureCount(null);
             }
             else
             {
                 pSelectionSet.Update(null, false, out pICursor);
                 intCount = pSelectionSet.Count;
-                pFC = (IFeatureCursor)pICursor;
+                pFeatureCursor = (IFeatureCursor)pICursor;
             }
-            pFeature = pFC.NextFeature();
+            pFeature = pFeatureCursor.NextFeature();
             pACX.MoveFirst();
 
             // The loop is driven by the analysis records, not the cursor, so the record count must
@@ -506,8 +506,8 @@ namespace KSCluster_ArcMap
                 pFeature.set_Value(intFields, int.Parse(strResult.Split(',')[1].Trim()));
                 pFeature.set_Value(intFields + 1, int.Parse(strResult.Split(',')[2].Trim()));
 
-                pFC.UpdateFeature(pFeature);
-                pFeature = pFC.NextFeature();
+                pFeatureCursor.UpdateFeature(pFeature);
+                pFeature = pFeatureCursor.NextFeature();
                 pACX.MoveNext();
             }
 
@@ -542,16 +542,16 @@ namespace KSCluster_ArcMap
             // values.
             if (pSelectionSet.Count == 0)
             {
-                pFC = pFeatureClass.Update(null, false);
+                pFeatureCursor = pFeatureClass.Update(null, false);
                 intCount = pFeatureClass.FeatureCount(null);
             }
             else
             {
                 pSelectionSet.Search(null, false, out pICursor);
                 intCount = pSelectionSet.Count;
-                pFC = (IFeatureCursor)pICursor;
+                pFeatureCursor = (IFeatureCursor)pICursor;
             }
-            pFeature = pFC.NextFeature();
+            pFeature = pFeatureCursor.NextFeature();
 
             while (pFeature != null)
             {
@@ -577,7 +577,7 @@ namespace KSCluster_ArcMap
                     pUniqueValueRenderer.set_Symbol(objID, (ISymbol)pSimpleFillSymbol2);
                 }
 
-                pFeature = pFC.NextFeature();
+                pFeature = pFeatureCursor.NextFeature();
             }
 
             bool ok = true;
