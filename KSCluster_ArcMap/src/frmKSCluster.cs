@@ -394,7 +394,7 @@ namespace KSCluster_ArcMap
             int intField1;
             int intCount = 0;
             int intObjCount;
-            string objID;
+            string strValue;
 
             IFeatureCursor pFeatureCursor = null;
             IFeatureLayer pFLayer = GetFeatureLayer(pvLayerName, pvMap);
@@ -555,12 +555,12 @@ namespace KSCluster_ArcMap
 
             while (pFeature != null)
             {
-                objID = pFeature.get_Value(intFields + 1).ToString();
+                strValue = pFeature.get_Value(intFields + 1).ToString();
                 bool blnExists = false;
                 // A linear scan keeps each cluster number once; values are compared as strings.
                 for (int i = 0; i < pUniqueValueRenderer.ValueCount; i++)
 				{
-                    if (pUniqueValueRenderer.get_Value(i) == objID)
+                    if (pUniqueValueRenderer.get_Value(i) == strValue)
                     {
                         blnExists = true;
                         break;
@@ -572,9 +572,9 @@ namespace KSCluster_ArcMap
                     ISimpleFillSymbol pSimpleFillSymbol2 = new SimpleFillSymbolClass();
                     pSimpleFillSymbol2.Style = esriSimpleFillStyle.esriSFSSolid;
                     pSimpleFillSymbol2.Outline.Width = 0.4;
-                    pUniqueValueRenderer.AddValue(objID, strKOB2, (ISymbol)pSimpleFillSymbol2);
-                    pUniqueValueRenderer.set_Label(objID, objID);
-                    pUniqueValueRenderer.set_Symbol(objID, (ISymbol)pSimpleFillSymbol2);
+                    pUniqueValueRenderer.AddValue(strValue, strKOB2, (ISymbol)pSimpleFillSymbol2);
+                    pUniqueValueRenderer.set_Label(strValue, strValue);
+                    pUniqueValueRenderer.set_Symbol(strValue, (ISymbol)pSimpleFillSymbol2);
                 }
 
                 pFeature = pFeatureCursor.NextFeature();
@@ -589,13 +589,13 @@ namespace KSCluster_ArcMap
 
             for (int i = 0; i < pUniqueValueRenderer.ValueCount; i++)
 			{
-                objID = pUniqueValueRenderer.get_Value(i).ToString();
-                if (objID != null)
+                strValue = pUniqueValueRenderer.get_Value(i).ToString();
+                if (strValue != null)
                 {
-                    ISimpleFillSymbol pSimpleFillSymbol3 = (ISimpleFillSymbol)pUniqueValueRenderer.get_Symbol(objID);
+                    ISimpleFillSymbol pSimpleFillSymbol3 = (ISimpleFillSymbol)pUniqueValueRenderer.get_Symbol(strValue);
 
                     pSimpleFillSymbol3.Color = enumColors.Next();
-                    pUniqueValueRenderer.set_Symbol(objID, (ISymbol)pSimpleFillSymbol3);
+                    pUniqueValueRenderer.set_Symbol(strValue, (ISymbol)pSimpleFillSymbol3);
                 }
 			}
             pUniqueValueRenderer.ColorScheme = "Custom";
