@@ -391,7 +391,7 @@ namespace KSCluster_ArcMap
             IKSClusterATL pACX = new KSClusterATL();
             string strResult;
             float fValue;
-            int intField1;
+            int intFieldIndex;
             int intCount = 0;
             int intObjCount;
             string strValue;
@@ -434,10 +434,10 @@ namespace KSCluster_ArcMap
                 // Init(3, 2, …).
                 foreach (string strFieldName in lbxFieldNames.SelectedItems)
                 {
-                    intField1 = pFeatureClass.FindField(strFieldName);
+                    intFieldIndex = pFeatureClass.FindField(strFieldName);
                     // A null attribute becomes an empty string, which stops the run before any field
                     // is added or edited. Parsing follows the current culture.
-                    if (!float.TryParse(pFeature.get_Value(intField1).ToString(), out fValue))
+                    if (!float.TryParse(pFeature.get_Value(intFieldIndex).ToString(), out fValue))
                     {
                         System.Windows.Forms.MessageBox.Show(strFieldName + " に数値でない値があります。", "エラー", System.Windows.Forms.MessageBoxButtons.OK);
                         return;
