@@ -22,7 +22,7 @@ namespace KSClusterACXV2Lib {
             System.Guid tmp = new System.Guid(new byte[16] { 131, 171, 216, 136, 29, 189, 45, 74, 140, 113, 167, 231, 113, 70, 8, 38 });
             // A failing HRESULT, such as no matching event interface, is thrown as an exception.
             m_ConnectionPointContainer.FindConnectionPoint(ref tmp, out pCP);
-            m_ConnectionPoint = (System.Runtime.InteropServices.ComTypes.IConnectionPoint)pCP;
+            m_ConnectionPoint = pCP;
             m_aEventSinkHelpers = new System.Collections.ArrayList();
         }
 
